@@ -42,7 +42,7 @@ public class ScriptPlayer : MonoBehaviour {
 		Particle.particleEmitter.emit = false;
 		
 		// Capacity 10 includes the ship at slot 0; Num_Next_Victims grows by one per rescue and
-		// starts at 2, so after eight rescues slot 10 would be written past the end.
+		// starts at 2, so a pickup grows the array when the chain needs more.
 		VictimArray = new Transform[10];
 		VictimArray[0] = transform;
 		VictimArray_Elements = 1;
@@ -113,6 +113,7 @@ public class ScriptPlayer : MonoBehaviour {
 			else{
 				// Each follower is spawned under the previous link and told to follow it, forming
 				// a chain.
+				System.Array.Resize(ref VictimArray, System.Math.Max(VictimArray.Length, Num_Next_Victims + 1));
 				for (int i = 1 ; i < Num_Next_Victims + 1 ; ++i)
 				{
 				//Instantiate the victim she is carrying
