@@ -105,6 +105,7 @@ public class ScriptGUI : MonoBehaviour {
 			timealmostcalled = true;
 			audio.PlayOneShot(TimesAlmostUp);
 			// Delay is in samples; 132300 is 3 seconds at 44100 Hz.
+			audio.clip = FastMusic;
 			audio.Play(132300);
 		}
 	
