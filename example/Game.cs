@@ -8,7 +8,7 @@ using UnityEngine;
 
 public static class Game
 {
-	public const int ShipLayer = 8;
+	const int ShipLayer = 8;
 
 	public static void Main()
 	{
@@ -113,7 +113,7 @@ public static class Game
 		return o;
 	}
 
-	/// <summary>Scene 0: the field runs from x -6 to 140 and y -11 to 11; the ship starts left of it, beside the rescue zone.</summary>
+	/// <summary>Scene 0: rocks are scattered over x -6 to 140; the ship starts left of them, beside the rescue zone.</summary>
 	static void Build()
 	{
 		var explosion = Prefab("Explosion").transform;
@@ -129,7 +129,7 @@ public static class Game
 		follow.Killed_Explosion_pref = explosion;
 		follow.DeathSound = Asset<AudioClip>("VictimDeath");
 
-		Transform tier = null;
+		Transform tier = null; // each tier's prefab points at the next one
 		for (int t = 3; t >= 1; --t)
 		{
 			var rock = Prefab("prefab_asteroids_tier" + t, "Asteroid_Tier" + t, 0.4f * (4 - t));
