@@ -22,7 +22,6 @@ public static class Game
 	public static void Start()
 	{
 		Engine.BuildScene = Build;
-		Engine.Held.Clear();
 		Engine.Load();
 	}
 

@@ -15,18 +15,19 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			var source = original as GameObject ?? ((Component)original).gameObject;
+			var source = ((Component)original).gameObject;
 			var copy = new GameObject(source.name + "(Clone)") { tag = source.tag, layer = source.layer };
 			foreach (var c in source.components.Skip(1))
 				copy.Add((Component)c.MemberwiseClone());
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
-			return original is GameObject ? copy : copy.components[source.components.IndexOf((Component)original)];
+			return copy.components[source.components.IndexOf((Component)original)];
 		}
 
+		/// <summary>src/ destroys whole GameObjects only.</summary>
 		public static void Destroy(Object obj)
 		{
-			var go = obj as GameObject ?? ((Component)obj).gameObject;
+			var go = (GameObject)obj;
 			go.destroyed = true;
 			go.inPlay = false;
 			Engine.Objects.Remove(go);
@@ -79,7 +80,7 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
-		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+		public string tag => gameObject.tag;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
