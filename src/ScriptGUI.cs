@@ -88,11 +88,10 @@ public class ScriptGUI : MonoBehaviour {
 			GUI.Label(new Rect(900, Screen.height/3, 100, 150), Helptex);
 		}
 
-		if (PlayPressed == true && GAMEOVER == false)
+		if (PlayPressed == true && GAMEOVER == false && Event.current.type == EventType.Repaint)
 		{
-			// OnGUI can run several times per frame and subtracts fixedDeltaTime each call, so the
-			// countdown speed depends on GUI event count, not real time.
-			TimeSinceStart = TimeSinceStart - Time.fixedDeltaTime;
+			// OnGUI can run several times per frame; only the frame's one repaint counts the frame's time.
+			TimeSinceStart = TimeSinceStart - Time.deltaTime;
 		}
 		
 		if (TimeSinceStart <= 0.0f){

@@ -42,7 +42,7 @@ public class ScriptSmoothFollow : MonoBehaviour {
 		if(Target)
 		{
 			//Calculate Angles
-			float angleZ = Mathf.SmoothDampAngle(transform.eulerAngles.x, Target.eulerAngles.y, ref xVelocity, AngleDamper);
+			float angleZ = Mathf.SmoothDampAngle(transform.eulerAngles.x, Target.eulerAngles.x, ref xVelocity, AngleDamper);
 			float angleX = Mathf.SmoothDampAngle(transform.eulerAngles.y, Target.eulerAngles.y, ref yVelocity, AngleDamper);
 			float angleY = Mathf.SmoothDampAngle(transform.eulerAngles.z, Target.eulerAngles.z, ref zVelocity, AngleDamper);
 			

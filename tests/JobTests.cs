@@ -53,6 +53,8 @@ public class JobTests
 	{
 		Play();
 		Assert.Contains("SCORE: 0 | TIMELEFT: 198 | VICTIMS SAVED: 0", Game.Run("wait 50"));
+		Enumerable.Range(0, 49).ToList().ForEach(_ => Game.Run("click 1 1"));
+		Assert.Contains("TIMELEFT: 197 ", Game.Run("click 1 1"));
 		Gui.TimeSinceStart = 100.01f;
 		Assert.Contains("sounds: (stop), TimesAlmostUp, FastMusic\n", Game.Run("wait 1"));
 		Assert.Contains("sounds: \n", Game.Run("wait 1"));
