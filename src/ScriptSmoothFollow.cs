@@ -42,12 +42,12 @@ public class ScriptSmoothFollow : MonoBehaviour {
 		if(Target)
 		{
 			//Calculate Angles
-			float angleZ = Mathf.SmoothDampAngle(transform.eulerAngles.x, Target.eulerAngles.x, ref xVelocity, AngleDamper);
-			float angleX = Mathf.SmoothDampAngle(transform.eulerAngles.y, Target.eulerAngles.y, ref yVelocity, AngleDamper);
-			float angleY = Mathf.SmoothDampAngle(transform.eulerAngles.z, Target.eulerAngles.z, ref zVelocity, AngleDamper);
+			float angleX = Mathf.SmoothDampAngle(transform.eulerAngles.x, Target.eulerAngles.x, ref xVelocity, AngleDamper);
+			float angleY = Mathf.SmoothDampAngle(transform.eulerAngles.y, Target.eulerAngles.y, ref yVelocity, AngleDamper);
+			float angleZ = Mathf.SmoothDampAngle(transform.eulerAngles.z, Target.eulerAngles.z, ref zVelocity, AngleDamper);
 			
 			//SmoothDampAngle Camera Angle and Current Angle //Angle Camera
-			transform.rotation = Quaternion.Euler(angleZ, angleX, angleY);
+			transform.rotation = Quaternion.Euler(angleX, angleY, angleZ);
 			
 			//Position Setting using "Shortest Circle" and SmoothDamp Functions
 			
