@@ -18,8 +18,8 @@ public class ScriptPopulate : MonoBehaviour {
 		for (int i = 0 ; i < Asteroid_Population; ++i)
 		{
 			Vector3 Position_Vector = new Vector3(Random.Range(-6.0f, 140.0f), Random.Range(-10f, 10f), 0f);
-			Transform asteroids = Instantiate(Asteroid_pref, Position_Vector, Asteroid_pref.rotation) as Transform;
-			asteroids.GetComponent<ScriptAsteroid>().theGui = CountdownGUI;
+			Transform asteroid = Instantiate(Asteroid_pref, Position_Vector, Asteroid_pref.rotation) as Transform;
+			asteroid.GetComponent<ScriptAsteroid>().theGui = CountdownGUI;
 		}
 	}
 	
@@ -30,26 +30,26 @@ public class ScriptPopulate : MonoBehaviour {
 		{
 			Repopulate = false;
 			
-			GameObject tier1;
+			GameObject asteroid;
 			
 			// Finds clones by name, so this depends on the prefab names; DestroyImmediate is
 			// needed or Find would keep returning the same object and never end.
 			while (GameObject.Find("prefab_asteroids_tier1(Clone)"))
 			{
-			 	tier1 = GameObject.Find("prefab_asteroids_tier1(Clone)");
-    			DestroyImmediate(tier1);
+			 	asteroid = GameObject.Find("prefab_asteroids_tier1(Clone)");
+    			DestroyImmediate(asteroid);
 			}
 			
 			while (GameObject.Find("prefab_asteroids_tier2(Clone)"))
 			{
-			 	tier1 = GameObject.Find("prefab_asteroids_tier2(Clone)");
-    			DestroyImmediate(tier1);
+			 	asteroid = GameObject.Find("prefab_asteroids_tier2(Clone)");
+    			DestroyImmediate(asteroid);
 			}
 			
 			while (GameObject.Find("prefab_asteroids_tier3(Clone)"))
 			{
-			 	tier1 = GameObject.Find("prefab_asteroids_tier3(Clone)");
-    			DestroyImmediate(tier1);
+			 	asteroid = GameObject.Find("prefab_asteroids_tier3(Clone)");
+    			DestroyImmediate(asteroid);
 			}
 			
 			// Reuses Start, which also clears Repopulate.
