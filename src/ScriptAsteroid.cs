@@ -93,7 +93,7 @@ public class ScriptAsteroid : MonoBehaviour {
 			}
 			
 			// Each hit adds 3 seconds to the countdown.
-			theGui.GetComponent<ScriptGUI>().TimeSinceStart += 3.0f;
+			theGui.GetComponent<ScriptGUI>().TimeLeft += 3.0f;
 			Destroy(collision.gameObject);
 			Destroy(gameObject);
 		}

@@ -7,7 +7,7 @@ public class ScriptGUI : MonoBehaviour {
 
 	//SCRIPT OBJECTS
 	public bool PlayPressed;
-	public float TimeSinceStart;
+	public float TimeLeft;
 	public Transform Player;
 	public Transform Populator;
 	public Transform Splash;
@@ -57,8 +57,8 @@ public class ScriptGUI : MonoBehaviour {
 		Score = 0;
 		HelpCounter = 0;
 		VictimsSaved = 0;
-		// Countdown in seconds despite the name; reaching 0 ends the game.
-		TimeSinceStart = 200.0f;
+		// Countdown in seconds; reaching 0 ends the game.
+		TimeLeft = 200.0f;
 		//Button Dimensions
 		playbuttonrect = new Rect(Screen.width/3, Screen.height/1.65f, 275, 115);
 		playbuttonrect2 = new Rect(Screen.width/3 + 25, Screen.height/1.65f - 50, 300, 80);
@@ -91,14 +91,14 @@ public class ScriptGUI : MonoBehaviour {
 		if (PlayPressed == true && GAMEOVER == false && Event.current.type == EventType.Repaint)
 		{
 			// OnGUI can run several times per frame; only the frame's one repaint counts the frame's time.
-			TimeSinceStart = TimeSinceStart - Time.deltaTime;
+			TimeLeft = TimeLeft - Time.deltaTime;
 		}
 		
-		if (TimeSinceStart <= 0.0f){
+		if (TimeLeft <= 0.0f){
 			PlayerKilled = true;
 			GAMEOVER = true;
 		}
-		else if (TimeSinceStart <= 100.0f && timealmostcalled == false)
+		else if (TimeLeft <= 100.0f && timealmostcalled == false)
 		{
 			audio.Stop();
 			timealmostcalled = true;
@@ -124,7 +124,7 @@ public class ScriptGUI : MonoBehaviour {
 			GUI.Label (new Rect((Screen.width/3) + 95, (Screen.height/3) + 40, 150, 100), "FINAL SCORE: " + FinalScore);
 		}
 		SCORE.text = "SCORE: " + Score;
-		TIME.text = "TIMELEFT: " + (int)TimeSinceStart;
+		TIME.text = "TIMELEFT: " + (int)TimeLeft;
 		SAVED.text = "VICTIMS SAVED: " + VictimsSaved;
 				
 		// Three clicks advance through the splashes; only the first must hit the play button. Each

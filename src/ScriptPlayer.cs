@@ -145,7 +145,7 @@ public class ScriptPlayer : MonoBehaviour {
 			AudioSource.PlayClipAtPoint(VictimDropoffSound, Camera.transform.position);
 			PlayHelp = true;
 			// Each rescue adds 10 seconds.
-			CountdownGUI.GetComponent<ScriptGUI>().TimeSinceStart += 10.0f;
+			CountdownGUI.GetComponent<ScriptGUI>().TimeLeft += 10.0f;
 			// Resets to only the ship so the next pickup refills from slot 1.
 			VictimArray_Elements = 1;
 		}

@@ -55,7 +55,7 @@ public class JobTests
 		Assert.Contains("SCORE: 0 | TIMELEFT: 198 | VICTIMS SAVED: 0", Game.Run("wait 50"));
 		Enumerable.Range(0, 49).ToList().ForEach(_ => Game.Run("click 1 1"));
 		Assert.Contains("TIMELEFT: 197 ", Game.Run("click 1 1"));
-		Gui.TimeSinceStart = 100.01f;
+		Gui.TimeLeft = 100.01f;
 		Assert.Contains("sounds: (stop), TimesAlmostUp, FastMusic\n", Game.Run("wait 1"));
 		Assert.Contains("sounds: \n", Game.Run("wait 1"));
 		var shown = Enumerable.Range(0, 60).Count(_ => Game.Run("wait 1").Contains("drawn: Helptex"));
@@ -66,7 +66,7 @@ public class JobTests
 	public void Time_running_out_ends_the_game_with_score_doubled_per_victim_and_restart_reloads()
 	{
 		Play();
-		(Gui.Score, Gui.VictimsSaved, Gui.TimeSinceStart) = (120, 3, 0.01f);
+		(Gui.Score, Gui.VictimsSaved, Gui.TimeLeft) = (120, 3, 0.01f);
 		Assert.Contains("drawn: Scoretex, FINAL SCORE: 960", Game.Run("wait 1"));
 		var screen = Game.Run("wait 5");
 		Assert.Single(screen.Split('\n'), line => line.StartsWith("Gameovertex"));
@@ -121,14 +121,14 @@ public class JobTests
 			Game.Run("wait 6");
 			Assert.NotEqual(0f, rock.position.x);
 			Assert.Equal("Rock2", rock.GetComponent<Renderer>().material.name);
-			var (score, time) = (Gui.Score, Gui.TimeSinceStart);
+			var (score, time) = (Gui.Score, Gui.TimeLeft);
 			rock.position = new Vector3(0, 3, 0);
 			Game.Run("fire");
 			Assert.Contains("RockBreak", Game.Run("wait 3"));
 			Assert.False(rock);
 			Assert.Empty(All("Bullet(Clone)"));
 			Assert.Equal(score + points[tier - 1], Gui.Score);
-			Assert.InRange(Gui.TimeSinceStart - time, 2.8f, 3f);
+			Assert.InRange(Gui.TimeLeft - time, 2.8f, 3f);
 			Assert.Equal(tier < 3 ? 2 : 0, All($"prefab_asteroids_tier{tier + 1}(Clone)").Length);
 			Engine.Objects.Where(o => o.tag.StartsWith("Asteroid")).ToList().ForEach(Object.Destroy);
 			prefab = rock.GetComponent<ScriptAsteroid>().tier2_asteroid_prefab;
@@ -163,10 +163,10 @@ public class JobTests
 		var chain = Ship.GetComponent<ScriptPlayer>().VictimArray;
 		Assert.InRange(chain[2].position.y, -2f, -0.5f);
 		Assert.InRange(chain[2].position.x, 134f, 136f);
-		var time = Gui.TimeSinceStart;
+		var time = Gui.TimeLeft;
 		Assert.Contains("VICTIMS SAVED: 2", MoveShip(-10, 0));
 		Assert.Equal(0, Victims);
-		Assert.InRange(Gui.TimeSinceStart - time, 9.9f, 10f);
+		Assert.InRange(Gui.TimeLeft - time, 9.9f, 10f);
 		MoveShip(135, 0);
 		Assert.Equal(3, Victims);
 	}
