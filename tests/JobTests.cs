@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test a job of shared/jobs.md, then the rules they rest on, through the example's scene and commands.
+// One test for each job of the game, then the rules they rest on, through the example's scene and commands.
 // The engine is static, so the tests run one at a time in this one class.
 public class JobTests
 {
